@@ -206,7 +206,7 @@ namespace PhidgetsNET
 					( /*approach time wraparound*/newTimeStamp > encoderTimeStamp[kk] ||
 						((encoderTimeStamp[kk] - newTimeStamp) <= 10000)))
 				{
-					OnPositionChange(new PositionChangeEventArgs(kk, encoderTimeStamp[kk], encoderPosition[kk]));
+					OnPositionChange(new PositionChangeEventArgs(kk, newTimeStamp, newPos));
 				}
 				encoderPosition[kk] = newPos;
 				encoderTimeStamp[kk] = newTimeStamp;
