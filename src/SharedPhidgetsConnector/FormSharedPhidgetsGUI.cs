@@ -723,15 +723,6 @@ namespace SharedPhidgetsConnector
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		private static extern bool GetWindowRect(IntPtr hwnd, ref RECT lpRect);
 
-		[StructLayout(LayoutKind.Sequential)] 
-		private struct RECT
-		{ 
-			public int left; 
-			public int top; 
-			public int right; 
-			public int bottom; 
-		}
-
 		private const int WM_QUERYENDSESSION = 0x0011;
 		private const int IDANI_CAPTION  = 3;
 
