@@ -43,7 +43,8 @@ namespace Xstream.Core
 		#endregion
 
 		#region private void Write(XmlWriter writer, string name, object value)
-		// one element: no type attribute for null; text for simple values; key/value children for a dictionary;
+		// one element: no type attribute for null; text for simple values (none for an empty string: an indented rewrite
+		// would put its indentation into an element written with an empty text); key/value children for a dictionary;
 		// item children for other enumerables; one child per field for any other object
 		private void Write(XmlWriter writer, string name, object value)
 		{
@@ -52,7 +53,7 @@ namespace Xstream.Core
 			{
 				Type type = value.GetType();
 				writer.WriteAttributeString("type", type.FullName);
-				if (IsSimple(type))
+				if (IsSimple(type) && !"".Equals(value))
 					writer.WriteString(value is DateTime ? ((DateTime)value).ToString("o")
 						: value is float || value is double ? ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture)
 						: Convert.ToString(value, CultureInfo.InvariantCulture));
