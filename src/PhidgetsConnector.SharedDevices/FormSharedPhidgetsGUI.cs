@@ -414,7 +414,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.RFID device = (GroupLab.Phidgets.RFID)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber+"/tag"]= e.Tag;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber+"/tag"]= e.Tag;
 		}
 		#endregion
 
@@ -424,7 +424,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.RFID device = (GroupLab.Phidgets.RFID)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber+"/output/" + e.Index]= e.State;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber+"/output/" + e.Index]= e.State;
 		}
 		#endregion
 		#region private void localPhidget_Attach(object sender, System.EventArgs e)
@@ -439,7 +439,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.Servo device = (GroupLab.Phidgets.Servo)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/"  + device.PhidgetDevice.SerialNumber + "/servoposition/" + e.Index] = (float)e.Position;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/"  + device.PhidgetDevice.SerialNumber + "/servoposition/" + e.Index] = (float)e.Position;
 		}
 		#endregion
 
@@ -449,7 +449,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.InterfaceKit device = (GroupLab.Phidgets.InterfaceKit)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber+"/input/" + e.Index]= e.State;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber+"/input/" + e.Index]= e.State;
 		}
 		#endregion
 
@@ -459,7 +459,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.InterfaceKit device = (GroupLab.Phidgets.InterfaceKit)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber+"/output/" + e.Index]= e.State;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber+"/output/" + e.Index]= e.State;
 		}
 		#endregion
 
@@ -469,7 +469,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.InterfaceKit device = (GroupLab.Phidgets.InterfaceKit)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber + "/sensor/" + e.Index] = e.Value;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber + "/sensor/" + e.Index] = e.Value;
 		}
 		#endregion
 		
@@ -773,6 +773,7 @@ namespace SharedPhidgetsConnector
 		private void buttonMetadataLoad_Click(object sender, System.EventArgs e)
 		{
 			InitializeMetadata();
+			UpdateMetadataList();
 		}
 		#endregion
 
@@ -906,6 +907,7 @@ namespace SharedPhidgetsConnector
 		#region private void notifyIcon_Click(object sender, System.EventArgs e)
 		private void notifyIcon_Click(object sender, System.EventArgs e)
 		{
+			if (((MouseEventArgs) e).Button != MouseButtons.Left) return;
 			this.Show();
 			this.Focus();
 		}
@@ -924,7 +926,7 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.Encoder device = (GroupLab.Phidgets.Encoder)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber+"/input/" + e.Index]= e.State;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber+"/input/" + e.Index]= e.State;
 		}
 		#endregion
 
@@ -934,15 +936,18 @@ namespace SharedPhidgetsConnector
 			counterSensorNotifications++;
 			GroupLab.Phidgets.Encoder device = (GroupLab.Phidgets.Encoder)sender;
 			SharedDictionary dictionary = this.sharedDictionary;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber + "/encoder/" + e.Index + "/displacement"] = e.EncoderDisplacement;
-			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name + "/" + device.PhidgetDevice.SerialNumber + "/encoder/" + e.Index + "/time"] = e.Time;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber + "/encoder/" + e.Index + "/displacement"] = e.EncoderDisplacement;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber + "/encoder/" + e.Index + "/time"] = e.Time;
 		}
 		#endregion
 
 		#region private void localMotor_InputChange(object sender, BitStateChangeEventArgs e)
 		private void localMotor_InputChange(object sender, BitStateChangeEventArgs e)
 		{
-		
+			counterSensorNotifications++;
+			GroupLab.Phidgets.MotorControl device = (GroupLab.Phidgets.MotorControl)sender;
+			SharedDictionary dictionary = this.sharedDictionary;
+			dictionary[SHAREDDICTIONARY_BASEKEY + device.PhidgetDevice.Name.ToLower() + "/" + device.PhidgetDevice.SerialNumber+"/input/" + e.Index]= e.State;
 		}
 		#endregion
 

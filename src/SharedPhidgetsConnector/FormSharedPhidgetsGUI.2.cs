@@ -117,7 +117,7 @@ namespace SharedPhidgetsConnector
 						if (phidgetCommand == "output")
 						{
 							int outputId = int.Parse(phidgetParam1);
-							if (outputId < currentInterfaceKit.Outputs.Count)
+							if (outputId < currentInterfaceKit.Outputs.Count && currentInterfaceKit.Outputs[outputId].State != (bool) e.Value)
 							{
 								currentInterfaceKit.Outputs[outputId].State = (bool) e.Value;
 								this.counterActuatorControlCalls++;
@@ -135,7 +135,7 @@ namespace SharedPhidgetsConnector
 						if (phidgetCommand == "output")
 						{
 							int outputId = int.Parse(phidgetParam1);
-							if (outputId < currentInterfaceKit.Outputs.Count)
+							if (outputId < currentInterfaceKit.Outputs.Count && currentInterfaceKit.Outputs[outputId].State != (bool) e.Value)
 							{
 								message("Set output " + outputId + " to " + (bool) e.Value);
 								currentInterfaceKit.Outputs[outputId].State = (bool) e.Value;
@@ -497,6 +497,9 @@ namespace SharedPhidgetsConnector
 		private void phidgetManager_Error(object sender, PhidgetsNET.ErrorEventArgs e)
 		{
 			message("Error: " + e.getCode() + ", " + e.getError());
+			foreach (WSConnections c in WSConnectionHashtable.Values)
+				if (c.getPhidgetManager() == sender) c.IsConnected = false;
+			updateWSConfigPanel();
 		}
 
 		private void updatePhidgetStatus(string type, int serial, bool attached, string ip, int port, int version)

@@ -1160,7 +1160,7 @@ namespace SharedPhidgetsConnector
 			this.notifyIcon.Icon = System.Drawing.SystemIcons.Application;
 			this.notifyIcon.Text = "Shared Phidgets Connector";
 			this.notifyIcon.Visible = true;
-			this.notifyIcon.Click += new System.EventHandler(this.notifyIcon_Click);
+			this.notifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_Click);
 			this.notifyIcon.DoubleClick += new System.EventHandler(this.notifyIcon_DoubleClick);
 			// 
 			// contextMenuTray

@@ -663,8 +663,8 @@ namespace SharedPhidgetsConnector
 						message("Thread finished!");
 					}
 				
-					System.Threading.Thread.Sleep(1000);
 				}
+				System.Threading.Thread.Sleep(1000);
 			}
 		}
 
@@ -686,7 +686,7 @@ namespace SharedPhidgetsConnector
 							if (localPhidgetDeviceHashtable.ContainsKey(key))
 							{
 								GroupLab.Phidgets.Servo s=(GroupLab.Phidgets.Servo)localPhidgetDeviceHashtable[key];
-								if (s.Attached)
+								if (s.Attached && cmd.index < s.Motors.Count)
 								{
 									s.Motors[cmd.index].Position=cmd.position;
 									this.counterActuatorControlCalls++;

@@ -114,6 +114,7 @@ namespace SharedPhidgetsConnector
 		{
 			textBoxKey.Text = key;
 			textBoxKey.ReadOnly = true;
+			ActiveControl = textBoxValue;
 		}
 		#endregion
 

@@ -168,6 +168,7 @@ namespace PhidgetsNET
 				}
 				catch (Exception)
 				{
+					sw = null;
 					System.Console.WriteLine("Error opening socket");
 				}
 			}
