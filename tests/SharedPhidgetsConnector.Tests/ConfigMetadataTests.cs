@@ -101,10 +101,8 @@ namespace SharedPhidgetsConnector.Tests
 		/// <summary>Waits until another client of the server sees the value (null: no entry) at the path.</summary>
 		private static void Seen(Harness h, string path, object value)
 		{
-			SharedDictionary peer = new SharedDictionary();
-			peer.Url = h.Url;
-			peer.Open();
-			Assert.True(Harness.WaitFor(delegate { return peer.Status == ConnectionStatus.Connected && Equals(value, peer[path]); }), path + " is " + peer[path]);
+			SharedDictionary peer = h.Peer();
+			Assert.True(Harness.WaitFor(delegate { return Equals(value, peer[path]); }), path + " is " + peer[path]);
 			peer.Close();
 		}
 

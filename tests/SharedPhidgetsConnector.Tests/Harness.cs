@@ -70,6 +70,18 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
+		#region public SharedDictionary Peer()
+		/// <summary>A second client of the form's dictionary server, connected.</summary>
+		public SharedDictionary Peer()
+		{
+			SharedDictionary peer = new SharedDictionary();
+			peer.Url = Url;
+			peer.Open();
+			Assert(WaitFor(delegate { return peer.Status == ConnectionStatus.Connected; }), "the peer did not connect");
+			return peer;
+		}
+		#endregion
+
 		#region public void WriteConfig(string url)
 		/// <summary>Writes connector-config.xml as the startup dialog does.</summary>
 		public void WriteConfig(string url)

@@ -17,16 +17,6 @@ namespace SharedPhidgetsConnector.Tests
 		const string P = "/sharedphidgets/";
 
 		#region helpers
-		/// <summary>A second client of the form's dictionary server.</summary>
-		private static SharedDictionary Peer(Harness h)
-		{
-			SharedDictionary peer = new SharedDictionary();
-			peer.Url = h.Url;
-			peer.Open();
-			Assert.True(Harness.WaitFor(delegate { return peer.Status == ConnectionStatus.Connected; }));
-			return peer;
-		}
-
 		private static void Seen(SharedDictionary peer, string path, object value)
 		{
 			Assert.True(Harness.WaitFor(delegate { return value.Equals(peer[P + path]); }), path + " is " + peer[P + path]);
@@ -66,7 +56,7 @@ namespace SharedPhidgetsConnector.Tests
 			using (Harness h = new Harness())
 			{
 				h.Start();
-				SharedDictionary peer = Peer(h);
+				SharedDictionary peer = h.Peer();
 				string[] devices = { "phidgetinterfacekit/2011", "phidgetrfid/2111", "phidgetservo/2211", "phidgettextlcd/2311", "phidgetencoder/2411", "phidgetmotorcontrol/2511" };
 				try
 				{
@@ -118,7 +108,7 @@ namespace SharedPhidgetsConnector.Tests
 			using (Harness h = new Harness())
 			{
 				h.Start();
-				SharedDictionary peer = Peer(h);
+				SharedDictionary peer = h.Peer();
 				try
 				{
 					Sim("attach PhidgetInterfaceKit 2021 825 outputs=4", "attach PhidgetRFID 2121 103 outputs=2",
@@ -150,7 +140,7 @@ namespace SharedPhidgetsConnector.Tests
 			using (Harness h = new Harness())
 			{
 				h.Start();
-				SharedDictionary peer = Peer(h);
+				SharedDictionary peer = h.Peer();
 				try
 				{
 					Sim("attach PhidgetServo 2231 313 motors=2");
@@ -177,7 +167,7 @@ namespace SharedPhidgetsConnector.Tests
 			using (Harness h = new Harness())
 			{
 				h.Start();
-				SharedDictionary peer = Peer(h);
+				SharedDictionary peer = h.Peer();
 				try
 				{
 					Sim("attach PhidgetInterfaceKit 2041 825 outputs=2");
@@ -207,7 +197,7 @@ namespace SharedPhidgetsConnector.Tests
 			using (Harness h = new Harness())
 			{
 				h.Start();
-				SharedDictionary peer = Peer(h);
+				SharedDictionary peer = h.Peer();
 				try
 				{
 					Sim("attach PhidgetTextLCD 2351 123 rows=2 columns=16");
@@ -234,7 +224,7 @@ namespace SharedPhidgetsConnector.Tests
 			using (Harness h = new Harness())
 			{
 				h.Start();
-				SharedDictionary peer = Peer(h);
+				SharedDictionary peer = h.Peer();
 				Check(h, "checkBoxRemoveEntries");
 				Sim("attach PhidgetEncoder 2461 110 inputs=1 encoders=1");
 				Seen(peer, "phidgetencoder/2461/attached", true);

@@ -67,16 +67,6 @@ namespace SharedPhidgetsConnector.Tests
 			return null;
 		}
 
-		/// <summary>A second client of the form's dictionary server.</summary>
-		private static SharedDictionary Peer(Harness h)
-		{
-			SharedDictionary peer = new SharedDictionary();
-			peer.Url = h.Url;
-			peer.Open();
-			Assert.True(Harness.WaitFor(delegate { return peer.Status == ConnectionStatus.Connected; }));
-			return peer;
-		}
-
 		private static void Seen(SharedDictionary peer, string path, object value)
 		{
 			Assert.True(Harness.WaitFor(delegate { return value.Equals(peer[P + path]); }), path + " is " + peer[P + path]);
@@ -94,7 +84,7 @@ namespace SharedPhidgetsConnector.Tests
 				using (Harness h = new Harness())
 				{
 					Open(h);
-					SharedDictionary peer = Peer(h);
+					SharedDictionary peer = h.Peer();
 					Type(h, "textBoxAddID", "a");
 					h.Click("buttonAdd");
 					Type(h, "textBoxAddID", "b");
@@ -163,7 +153,7 @@ namespace SharedPhidgetsConnector.Tests
 				using (Harness h = new Harness())
 				{
 					Open(h);
-					SharedDictionary peer = Peer(h);
+					SharedDictionary peer = h.Peer();
 					Type(h, "textBoxAddID", "a");
 					h.Click("buttonAdd");
 					Fill(h, "a", a.Port, "wrong");
