@@ -230,7 +230,9 @@ namespace SharedPhidgetsConnector
                 localPhidgetManager.Attach -= new PhidgetManagerEventHandler(localPhidgetManager_Attach);
                 localPhidgetManager.Detach -= new PhidgetManagerEventHandler(localPhidgetManager_Detach);
                 localPhidgetManager.Error -= new PhidgetErrorEventHandler(localPhidgetManager_Error);
+                localPhidgetManager.Enabled = false;
             }
+            subscription.Notified -= new SubscriptionEventHandler(subscription_Notified);
         }
         #endregion
 
@@ -413,7 +415,8 @@ namespace SharedPhidgetsConnector
 				c.ServerLocation = this.textBoxLocation.Text;
 				c.ServerOwner = this.textBoxOwner.Text;
 				c.ServerPassword = this.textBoxPassword.Text;
-				c.ServerPort = int.Parse(this.textBoxPort.Text);
+				int port;
+				if (int.TryParse(this.textBoxPort.Text, out port)) c.ServerPort = port;
 				c.ServerKeywords = this.textBoxKeywords.Text;
 			}
 		}
@@ -479,7 +482,7 @@ namespace SharedPhidgetsConnector
 			int serial = p.GetSerialNumber();
 			lock (cachePhidgetDevices)
 			{
-				cachePhidgetDevices.Add(p.GetDeviceType()+serial.ToString(), p);
+				cachePhidgetDevices[p.GetDeviceType()+serial.ToString()] = p;
 			}
 		}
 
@@ -490,7 +493,7 @@ namespace SharedPhidgetsConnector
 			int serial = p.GetSerialNumber();
 			lock (cachePhidgetDevices)
 			{
-				cachePhidgetDevices.Add(p.GetDeviceType()+serial.ToString(), p);
+				cachePhidgetDevices[p.GetDeviceType()+serial.ToString()] = p;
 			}
 		}
 
@@ -535,7 +538,7 @@ namespace SharedPhidgetsConnector
 			}
 			if (!done)
 			{
-				ListViewItem lvi = new ListViewItem(type, 1);
+				ListViewItem lvi = new ListViewItem(type, attached ? 1 : 0);
 				lvi.SubItems.Add("" + serial);
 				lvi.SubItems.Add("" + attached);
 				lvi.SubItems.Add(ip);
@@ -543,7 +546,7 @@ namespace SharedPhidgetsConnector
 				lvi.SubItems.Add("" + version);
 				this.listViewPhidgets.AddItem(lvi);
 				this.sharedDictionary[SHAREDDICTIONARY_BASEKEY + type + "/" + serial + "/" + "attached.transient"] = this.sharedDictionary.Id;
-				this.sharedDictionary[SHAREDDICTIONARY_BASEKEY + type + "/" + serial + "/" + "attached"] = true;
+				this.sharedDictionary[SHAREDDICTIONARY_BASEKEY + type + "/" + serial + "/" + "attached"] = attached;
 				push = true;
 			}
 			if (push)

@@ -342,13 +342,18 @@ namespace SharedPhidgetsConnector
 			if (MajorVersion == 5 && MinorVersion > 0)
 			{
 				// Subkey WindowMetrics holds the Value MinAnimate
-				RegistryKey key_WinMetrics = Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop\\WindowMetrics",true);
+				RegistryKey key_WinMetrics = Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop\\WindowMetrics");
 
-				// Read current MinAnimate state
-				object Current_MinAnimate = key_WinMetrics.GetValue("MinAnimate");
+				// Read current MinAnimate state (none without the key or the value)
+				object Current_MinAnimate = null;
+				if (key_WinMetrics != null)
+				{
+					Current_MinAnimate = key_WinMetrics.GetValue("MinAnimate");
+					key_WinMetrics.Close();
+				}
 
 				// Remember whether window animation is switched off
-				if (Convert.ToInt32(Current_MinAnimate.ToString())==0) //1 = Animation on, 0 = Animation off
+				if (Current_MinAnimate == null || Convert.ToInt32(Current_MinAnimate.ToString())==0) //1 = Animation on, 0 = Animation off
 					animationDisabled=true;
 				else
 					animationDisabled=false;
@@ -599,7 +604,7 @@ namespace SharedPhidgetsConnector
 				}
 			if(!found)
 			{
-				ListViewItem item = new ListViewItem(type,1);
+				ListViewItem item = new ListViewItem(type,attached ? 1 : 0);
 				item.SubItems.Add("" + serial);
 				this.listViewMetadataDevices.Items.Add(item);
 			}

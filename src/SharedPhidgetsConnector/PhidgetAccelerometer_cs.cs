@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
+using System.Globalization;
 namespace PhidgetsNET
 {
 	/**
@@ -122,13 +123,13 @@ namespace PhidgetsNET
 			double newVal;
 			for (int i = 0; i < numAxis; i++)
 			{
-				newVal = double.Parse(dataArray[1 + i]);
+				newVal = double.Parse(dataArray[1 + i], CultureInfo.InvariantCulture);
+				axis[i] = newVal;
 				if (newVal <= (axisLastTrigger[i] - axisChangeTrigger[i]) || newVal >= (axisLastTrigger[i] + axisChangeTrigger[i]))
 				{
 					OnAccelerationChange(new AccelerationChangeEventArgs(i, newVal));
 					axisLastTrigger[i] = newVal;
 				}
-				axis[i] = newVal;
 			}
 		}
 	}

@@ -189,9 +189,10 @@ namespace PhidgetsNET
 			for (int k = 0; k < numInputs; k++)
 			{
 				val_input = getBoolean(dataArray[k + 1]);
-				if (val_input != physicalState[k])
-					OnInputChange(new InputChangeEventArgs(k, val_input));
+				bool changed = val_input != physicalState[k];
 				physicalState[k] = val_input;
+				if (changed)
+					OnInputChange(new InputChangeEventArgs(k, val_input));
 			}
 			
 			//encoders next
@@ -202,14 +203,15 @@ namespace PhidgetsNET
 				
 				//this should always generate an event.
 				//it really should be in response to data.
-				if ((newPos != encoderPosition[kk]) ||
+				bool changed = (newPos != encoderPosition[kk]) ||
 					( /*approach time wraparound*/newTimeStamp > encoderTimeStamp[kk] ||
-						((encoderTimeStamp[kk] - newTimeStamp) <= 10000)))
+						((encoderTimeStamp[kk] - newTimeStamp) <= 10000));
+				encoderPosition[kk] = newPos;
+				encoderTimeStamp[kk] = newTimeStamp;
+				if (changed)
 				{
 					OnPositionChange(new PositionChangeEventArgs(kk, newTimeStamp, newPos));
 				}
-				encoderPosition[kk] = newPos;
-				encoderTimeStamp[kk] = newTimeStamp;
 			}
 			
 		}

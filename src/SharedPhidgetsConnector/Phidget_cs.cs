@@ -99,14 +99,16 @@ namespace PhidgetsNET
 			{
 				byte[] buffer = new byte[40];
 				//Create a UDP socket to look around for our server
+				Socket UdpClient = null;
 				
 				try
 				{
 					string message1 = " " + "," + serial + "\n";
 					byte[] udpMessage = System.Text.Encoding.ASCII.GetBytes(message1);
                     
-					Socket UdpClient = new Socket(AddressFamily.InterNetwork,SocketType.Dgram, ProtocolType.Udp);
+					UdpClient = new Socket(AddressFamily.InterNetwork,SocketType.Dgram, ProtocolType.Udp);
 					UdpClient.EnableBroadcast = true;
+					UdpClient.ReceiveTimeout = 5000; //ms; no server answering fails the open
 					System.Net.IPAddress ip = System.Net.IPAddress.Parse("255.255.255.255");
 					IPEndPoint iep = new IPEndPoint ( ip,port);
 					EndPoint ep = (EndPoint) iep;
@@ -142,6 +144,10 @@ namespace PhidgetsNET
 				catch (SocketException)
 				{
 					System.Console.WriteLine("Problem creating UDP socket");
+				}
+				finally
+				{
+					if (UdpClient != null) UdpClient.Close();
 				}
 				return 1;
 			}
@@ -299,9 +305,11 @@ namespace PhidgetsNET
 										
 										case Constants.PNET_NODEVICE: 
 											OnError(new ErrorEventArgs(Constants.Phid_ErrorDescriptions[1], Constants.EPHIDGET_NOTFOUND));
+											client.Close();
 											return;
 										case Constants.PNET_AUTHFAILED: 
 											OnError(new ErrorEventArgs(Constants.Phid_ErrorDescriptions[10], Constants.EPHIDGET_BADPASSWORD));
+											client.Close();
 											return;
 										default: 
 											System.Console.WriteLine("Got bad error");
@@ -412,8 +420,8 @@ namespace PhidgetsNET
 	 */
 		public override bool Equals(Object comp)
 		{
-			Phidget p = (Phidget) comp;
-			if ((p.GetSerialNumber() == serialNumber) &&
+			Phidget p = comp as Phidget;
+			if ((p != null) && (p.GetSerialNumber() == serialNumber) &&
 				(p.GetDeviceType().Equals(deviceType)))
 				return (p.GetDeviceVersion() == deviceVersion);
 			else

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -126,6 +127,38 @@ namespace PhidgetsNET.Tests
 			Open(encoder, encoder.OpenRemoteIP, "PhidgetEncoder 14 17 8 300");
 			server.Command("send 8 1,100,5");
 			Assert.Equal("Input 0 True|Position 0 100 5", Next() + "|" + Next());
+		}
+		#endregion
+
+		#region public void DecimalPointsAreReadInAnyCulture()
+		[Fact]
+		public void DecimalPointsAreReadInAnyCulture()
+		{
+			CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				PhidgetAccelerometer accelerometer = new PhidgetAccelerometer();
+				Open(accelerometer, accelerometer.OpenRemoteIP, "PhidgetAccelerometer 17 7 7 300");
+				server.Command("send 7 0.5,-0.25");
+				Next();
+				Next();
+				Assert.Equal(-0.25, accelerometer.GetAcceleration(1));
+				PhidgetPHSensor ph = new PhidgetPHSensor();
+				Open(ph, ph.OpenRemoteIP, "PhidgetPHSensor 19 23 5 300");
+				server.Command("send 5 7.5");
+				Next();
+				Assert.Equal(7.5, ph.GetPH());
+				PhidgetTemperatureSensor temperature = new PhidgetTemperatureSensor();
+				Open(temperature, temperature.OpenRemoteIP, "PhidgetTemperatureSensor 16 15 6 300");
+				server.Command("send 6 20,30.5");
+				Next();
+				Next();
+				Assert.Equal(30.5, temperature.GetTemperature(1));
+			}
+			finally
+			{
+				CultureInfo.DefaultThreadCurrentCulture = null;
+			}
 		}
 		#endregion
 

@@ -92,6 +92,9 @@ namespace SharedPhidgetsConnector.Tests
 					Fill(h, "a", a.Port, "pa");
 					Fill(h, "b", b.Port, "pb");
 					Assert.Equal("Lab a", Entry(h, "a").ServerLocation);
+					Type(h, "textBoxPort", "x");
+					h.Click("buttonUpdateValues");
+					Assert.Equal(b.Port, Entry(h, "b").ServerPort);
 					h.Click("buttonWSConnect");
 					Assert.Equal("Connected", Status(h));
 					h.Click("buttonConnectToAllWS");
@@ -106,6 +109,9 @@ namespace SharedPhidgetsConnector.Tests
 					a.Command("attach PhidgetLED 13 12 5003 100");
 					Seen(peer, "PhidgetLED/5003/attached", true);
 					Assert.Equal("PhidgetServo False 127.0.0.1:" + a.Port + " v300", Row(h, "5002"));
+					a.Command("attach PhidgetServo 4 0 5004 300");
+					a.Command("detach 5004");
+					Seen(peer, "PhidgetServo/5004/attached", false);
 
 					h.Click("buttonDisconnectFromAllWS");
 					Seen(peer, "PhidgetInterfaceKit/5001/attached", false);

@@ -294,9 +294,10 @@ public class PhidgetInterfaceKit : Phidget
 		for(int i = 0; i<numInputs; i++) 
 		{
 			bool inputState = getBoolean(dataArray[1].Substring(currentpos, 1));
-			if(inputState != inputStates[i])
-				OnInputChange(new InputChangeEventArgs(i, inputState));
+			bool changed = inputState != inputStates[i];
 			inputStates[i] = inputState;
+			if(changed)
+				OnInputChange(new InputChangeEventArgs(i, inputState));
 			currentpos++;
 		}
 
@@ -314,6 +315,7 @@ public class PhidgetInterfaceKit : Phidget
 				normalized = 0;
 			if(normalized > 1000)
 				normalized = 1000;
+			sensorValue[i] = normalized;
 
 			if(normalized <= (sensorLastValue[i] - sensorChangeTrigger[i]) 
 				|| normalized >= sensorLastValue[i] + sensorChangeTrigger[i]) 
@@ -322,7 +324,6 @@ public class PhidgetInterfaceKit : Phidget
 				sensorLastValue[i] = normalized;
 			}
 				
-			sensorValue[i] = normalized;
 			currentpos += 3;
 		}
 	}

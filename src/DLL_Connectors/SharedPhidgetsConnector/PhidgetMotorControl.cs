@@ -198,19 +198,21 @@ public class PhidgetMotorControl : Phidget
 		for(int i = 0; i<numInputs; i++) 
 		{
 			bool inputState = getBoolean(dataArray[1].Substring(i, 1));
-			if(inputState != inputStates[i])
-				OnInputChange(new InputChangeEventArgs(i, inputState));
+			bool changed = inputState != inputStates[i];
 			inputStates[i] = inputState;
+			if(changed)
+				OnInputChange(new InputChangeEventArgs(i, inputState));
 		}
 
 		for(int i = 0; i<numMotors; i++)
 		{
 			int motorCurrent = int.Parse(dataArray[2+i]);
-			if(motorCurrent != motorPWMCurrent[i])
+			bool changed = motorCurrent != motorPWMCurrent[i];
+			motorPWMCurrent[i] = motorCurrent;
+			if(changed)
 			{
 				OnMotorChange(new MotorChangeEventArgs(i, motorCurrent));
 			}
-			motorPWMCurrent[i] = motorCurrent;
 		}
 	}
 }

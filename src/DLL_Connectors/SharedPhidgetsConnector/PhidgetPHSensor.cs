@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using System.Threading;
+using System.Globalization;
 
 namespace PhidgetsNET {
 //------------------------------------------  Main Class --------------------------
@@ -131,14 +132,14 @@ public class PhidgetPHSensor : Phidget
 	protected override void gotData(string[] dataArray)
 	{
 		double phVal 	= 0;
-		phVal = double.Parse(dataArray[1]);
+		phVal = double.Parse(dataArray[1], CultureInfo.InvariantCulture);
+		PH = phVal;
 
 		if(phVal <= (lastPH - PHChangeTrigger) || phVal >= lastPH + PHChangeTrigger) 
 		{
 			OnPHChange(new PHChangeEventArgs(phVal));
 			lastPH = phVal;
 		}	
-		PH = phVal;
 	}
 }
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using System.Threading;
+using System.Globalization;
 
 namespace PhidgetsNET {
 //------------------------------------------  Main Class --------------------------
@@ -163,7 +164,8 @@ public class PhidgetTemperatureSensor : Phidget
 		for(int i = 0; i<numTempInputs; i++) 
 		{
 			double temperature 	= 0;
-			temperature = double.Parse(dataArray[i+1]);
+			temperature = double.Parse(dataArray[i+1], CultureInfo.InvariantCulture);
+			Temperature[i] = temperature;
 
 			if(temperature <= (lastTrigger[i] - TempChangeTrigger[i]) || temperature >= lastTrigger[i] + TempChangeTrigger[i]) 
 			{
@@ -174,7 +176,6 @@ public class PhidgetTemperatureSensor : Phidget
 				OnTemperatureChange(new TemperatureChangeEventArgs(i, temptemp));
 				lastTrigger[i] = temperature;
 			}	
-			Temperature[i] = temperature;
 		}
 	}
 }

@@ -81,13 +81,13 @@ namespace SharedPhidgetsConnector
 				// can't find it, create a new item
 				if (addedToList == false)
 				{
-					ListViewItem lvi = new ListViewItem(phidgetDeviceName, 1);
+					ListViewItem lvi = new ListViewItem(phidgetDeviceName, phidgetDeviceAttached ? 1 : 0);
 					lvi.SubItems.Add(""+phidgetDeviceSerialNumber);
 					lvi.SubItems.Add(""+phidgetDeviceAttached);
 					lvi.SubItems.Add(""+phidgetDeviceVersion);
 					
 					listViewLocalPhidgets.AddItem(lvi);
-					addedNewPhidget = true;
+					addedNewPhidget = phidgetDeviceAttached;
 				}
 
 				// if its new, create the C# version of the phidget, and then data to the hashtable
