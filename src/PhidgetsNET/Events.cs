@@ -6,11 +6,11 @@ namespace PhidgetsNET
 	 */
 	public class AttachEventArgs: EventArgs
 	{		
-		private Phidget PHIDGET;
+		private Phidget phidget;
 
 		public AttachEventArgs(Phidget phidget)
 		{
-			PHIDGET = phidget;
+			this.phidget = phidget;
 		}
 		/**
 		 * Retrieves the phidget that this event belongs to.
@@ -18,7 +18,7 @@ namespace PhidgetsNET
 		 */
 		public Phidget getPhidget()
 		{
-			return PHIDGET;
+			return phidget;
 		}
 	}
 	
@@ -27,11 +27,11 @@ namespace PhidgetsNET
 	 */
 	public class DetachEventArgs: EventArgs
 	{
-		private Phidget PHIDGET;
+		private Phidget phidget;
 
 		public DetachEventArgs(Phidget phidget)
 		{
-			PHIDGET = phidget;
+			this.phidget = phidget;
 		}
 		
 		/**
@@ -40,7 +40,7 @@ namespace PhidgetsNET
 		 */
 		public Phidget getPhidget()
 		{
-			return PHIDGET;
+			return phidget;
 		}
 	}
 
@@ -52,10 +52,10 @@ namespace PhidgetsNET
 		private string desc;
 		private int code;
 
-		public ErrorEventArgs(string description, int ECode)
+		public ErrorEventArgs(string description, int errorCode)
 		{
 			desc = description;
-			code = ECode;
+			code = errorCode;
 		}
 		
 		/**

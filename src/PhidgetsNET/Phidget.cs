@@ -99,34 +99,34 @@ namespace PhidgetsNET
 			{
 				byte[] buffer = new byte[40];
 				//Create a UDP socket to look around for our server
-				Socket UdpClient = null;
+				Socket udpSocket = null;
 				
 				try
 				{
-					string message1 = " " + "," + serial + "\n";
-					byte[] udpMessage = System.Text.Encoding.ASCII.GetBytes(message1);
+					string request = Constants.PNET_UDPPACKETASCII + "," + serial + "\n";
+					byte[] udpMessage = System.Text.Encoding.ASCII.GetBytes(request);
                     
-					UdpClient = new Socket(AddressFamily.InterNetwork,SocketType.Dgram, ProtocolType.Udp);
-					UdpClient.EnableBroadcast = true;
-					UdpClient.ReceiveTimeout = 5000; //ms; no server answering fails the open
+					udpSocket = new Socket(AddressFamily.InterNetwork,SocketType.Dgram, ProtocolType.Udp);
+					udpSocket.EnableBroadcast = true;
+					udpSocket.ReceiveTimeout = 5000; //ms; no server answering fails the open
 					System.Net.IPAddress ip = System.Net.IPAddress.Parse("255.255.255.255");
 					IPEndPoint iep = new IPEndPoint ( ip,port);
-					EndPoint ep = (EndPoint) iep;
+					EndPoint ep = iep;
 					
-					UdpClient.SendTo(udpMessage,iep);
-					UdpClient.ReceiveFrom(buffer, 0, buffer.Length, SocketFlags.None, ref ep); 
+					udpSocket.SendTo(udpMessage,iep);
+					udpSocket.ReceiveFrom(buffer, 0, buffer.Length, SocketFlags.None, ref ep); 
 					
 					if(buffer[0] == Constants.PNET_UDPPACKETREPLY)
 					{
-						string message2 = System.Text.Encoding.ASCII.GetString(buffer, 0, buffer.Length);
+						string reply = System.Text.Encoding.ASCII.GetString(buffer, 0, buffer.Length);
 						int gotSerial;
-						gotSerial = int.Parse(message2.Substring(2).Trim());
+						gotSerial = int.Parse(reply.Substring(2).Trim());
 						
 						if(gotSerial == serial || serial == -1)
 						{
-							string message3 = ep.ToString().Split(':')[0]; //erk freaking string manipulation
-							UdpClient.Close();
-							initNet(message3, port);
+							string serverAddress = ep.ToString().Split(':')[0]; //erk freaking string manipulation
+							udpSocket.Close();
+							initNet(serverAddress, port);
 							return sw != null ? 0 : 1;
 						}
 						else
@@ -147,7 +147,7 @@ namespace PhidgetsNET
 				}
 				finally
 				{
-					if (UdpClient != null) UdpClient.Close();
+					if (udpSocket != null) udpSocket.Close();
 				}
 				return 1;
 			}
@@ -244,7 +244,7 @@ namespace PhidgetsNET
 					{
 							
 						//listen for authentication client request network packet
-						case 14: 	//version number, random #, serverid
+						case Constants.PNET_AUTHREQUEST: 	//version number, random #, serverid
 							long randomNumber = long.Parse(dataArray[1]);
 							ServerID = int.Parse(dataArray[2]);
 							
@@ -271,7 +271,7 @@ namespace PhidgetsNET
 							{
 								case Constants.PNET_OPEN:
 									
-									deviceType = Constants.Phid_DeviceName[(int) Constants.Phid_Device_Def[int.Parse(dataArray[2]), 0]];
+									deviceType = Constants.Phid_DeviceName[Constants.Phid_Device_Def[int.Parse(dataArray[2]), 0]];
 									deviceVersion = int.Parse(dataArray[3]);
 									serialNumber = int.Parse(dataArray[4]);
 									attached = true;
@@ -304,11 +304,11 @@ namespace PhidgetsNET
 									{
 										
 										case Constants.PNET_NODEVICE: 
-											OnError(new ErrorEventArgs(Constants.Phid_ErrorDescriptions[1], Constants.EPHIDGET_NOTFOUND));
+											OnError(new ErrorEventArgs(Constants.Phid_ErrorDescriptions[Constants.EPHIDGET_NOTFOUND], Constants.EPHIDGET_NOTFOUND));
 											client.Close();
 											return;
 										case Constants.PNET_AUTHFAILED: 
-											OnError(new ErrorEventArgs(Constants.Phid_ErrorDescriptions[10], Constants.EPHIDGET_BADPASSWORD));
+											OnError(new ErrorEventArgs(Constants.Phid_ErrorDescriptions[Constants.EPHIDGET_BADPASSWORD], Constants.EPHIDGET_BADPASSWORD));
 											client.Close();
 											return;
 										default: 
@@ -324,31 +324,31 @@ namespace PhidgetsNET
 						Close();
 					}
 		
-		public void setDeviceType(string string1)
+		public void setDeviceType(string type)
 		{
-			deviceType = string1;
+			deviceType = type;
 		}
 		//sets the device version
-		public void setDeviceVersion(int i)
+		public void setDeviceVersion(int version)
 		{
-			deviceVersion = i;
+			deviceVersion = version;
 		}
 		//sets the serial number
-		public void setSerialNumber(int i)
+		public void setSerialNumber(int serial)
 		{
-			serialNumber = i;
+			serialNumber = serial;
 		}
-		public void setServerAddress(string i)
+		public void setServerAddress(string address)
 		{
-			IPAddr = i;
+			IPAddr = address;
 		}
-		public void setServerPort(int i)
+		public void setServerPort(int port)
 		{
-			Port = i;
+			Port = port;
 		}
-		public void setServerID(int i)
+		public void setServerID(int id)
 		{
-			ServerID = i;
+			ServerID = id;
 		}
 		
 		//returns the serial number
@@ -448,12 +448,12 @@ namespace PhidgetsNET
 			}
 		}
 
-		private static string byteArrayToHexString(byte[] in1)
+		private static string byteArrayToHexString(byte[] bytes)
 		{
 			byte ch = 0x00;
 			int i = 0;
 
-			if (in1 == null || in1.Length <= 0)
+			if (bytes == null || bytes.Length <= 0)
 				return null;
 
 			string[] pseudo = new string[]
@@ -462,13 +462,13 @@ namespace PhidgetsNET
 				 "c", "d", "e", "f"};
 			string outString = "";
 
-			for(; i < in1.Length; i++)
+			for(; i < bytes.Length; i++)
 			{
-				ch = (byte) (in1[i] & 0xF0);
+				ch = (byte) (bytes[i] & 0xF0);
 				ch >>= 4;
 				ch = (byte) (ch & 0x0F);
 				outString += pseudo[ch];
-				ch = (byte) (in1[i] & 0x0F);
+				ch = (byte) (bytes[i] & 0x0F);
 				outString += pseudo[ch];
 			}
 

@@ -115,7 +115,7 @@ namespace PhidgetsNET
 		protected override void init(string[] dataArray)
 		{
 			int index = int.Parse(dataArray[2]);
-			numAxis = (int) Constants.Phid_Device_Def[index, 3];
+			numAxis = Constants.Phid_Device_Def[index, 3];
 		}
 		
 		protected override void gotData(string[] dataArray)

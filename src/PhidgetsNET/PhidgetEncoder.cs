@@ -159,9 +159,7 @@ namespace PhidgetsNET
 		 */
 		public bool GetInputState(int Index)
 		{			
-			bool retVal = physicalState[Index];
-			
-			return retVal;
+			return physicalState[Index];
 		}
 		
 		/**
@@ -176,23 +174,23 @@ namespace PhidgetsNET
 		protected override void init(string[] dataArray)
 		{
 			int index = int.Parse(dataArray[2]);
-			this.numEncoders = (int) Constants.Phid_Device_Def[index, 3];
-			this.numInputs = (int) Constants.Phid_Device_Def[index, 4];
+			this.numEncoders = Constants.Phid_Device_Def[index, 3];
+			this.numInputs = Constants.Phid_Device_Def[index, 4];
 		}
 		
 		protected override void gotData(string[] dataArray)
 		{
-			bool val_input;
+			bool inputState;
 			int newPos;
 			int newTimeStamp;
 			//inputs first
 			for (int k = 0; k < numInputs; k++)
 			{
-				val_input = getBoolean(dataArray[k + 1]);
-				bool changed = val_input != physicalState[k];
-				physicalState[k] = val_input;
+				inputState = getBoolean(dataArray[k + 1]);
+				bool changed = inputState != physicalState[k];
+				physicalState[k] = inputState;
 				if (changed)
-					OnInputChange(new InputChangeEventArgs(k, val_input));
+					OnInputChange(new InputChangeEventArgs(k, inputState));
 			}
 			
 			//encoders next

@@ -93,7 +93,7 @@ public class PhidgetInterfaceKit : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 3 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_INTERFACEKIT + "," + serialNumber);
 			
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
@@ -117,7 +117,7 @@ public class PhidgetInterfaceKit : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 3 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_INTERFACEKIT + "," + serialNumber);
 
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
@@ -160,8 +160,7 @@ public class PhidgetInterfaceKit : Phidget
 	/// <returns>The input state</returns>
 	public bool GetInputState(int Index)
 	{
-		bool ret = inputStates[Index];
-		return ret;
+		return inputStates[Index];
 	}
 
 	/// <summary>
@@ -171,8 +170,7 @@ public class PhidgetInterfaceKit : Phidget
 	/// <returns>The output state</returns>
 	public bool GetOutputState(int Index)
 	{
-		bool ret = outputStates[Index];
-		return ret;
+		return outputStates[Index];
 	}
 
 	/// <summary>
@@ -222,7 +220,7 @@ public class PhidgetInterfaceKit : Phidget
 		if(newVal)
 			val = 1;
 
-		base.sw.WriteLine(3 + "," + Index + "," + val);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + Index + "," + val);
 		outputStates[Index] = newVal;
 	}    
 
@@ -257,7 +255,7 @@ public class PhidgetInterfaceKit : Phidget
 		if(newVal)
 			val = 1;
 
-		base.sw.WriteLine(3 + "," + 99 + "," + val);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + 99 + "," + val);
 		ratiometric = newVal;
 	}
 

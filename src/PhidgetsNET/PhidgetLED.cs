@@ -36,7 +36,7 @@ public class PhidgetLED : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 13 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_LED + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -59,7 +59,7 @@ public class PhidgetLED : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 13 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_LED + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -94,7 +94,7 @@ public class PhidgetLED : Phidget
 	public void SetDiscreteLED(int Index, int newVal)
 	{
 
-		base.sw.WriteLine(3 + "," + Index + "," + newVal);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + Index + "," + newVal);
 		LED_Power[Index] = newVal;
 	}
 

@@ -29,7 +29,7 @@ public class PhidgetManager : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(5);
+			base.sw.WriteLine(Constants.PNET_OPENPM);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -50,7 +50,7 @@ public class PhidgetManager : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(5);
+			base.sw.WriteLine(Constants.PNET_OPENPM);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -83,12 +83,12 @@ public class PhidgetManager : Phidget
 		p.setServerPort(base.GetServerPort());
 		switch(int.Parse(dataArray[1])) 
 		{
-			case 3:
+			case Constants.PNET_ATTACH:
 				this.phidgets.Add(p);
 				p.SetAttached(true);
 				base.OnAttach(new AttachEventArgs(p));
 				break;
-			case 4:
+			case Constants.PNET_DETACH:
 				this.phidgets.Remove(p);
 				p.SetAttached(false);
 				base.OnDetach(new DetachEventArgs(p));

@@ -82,7 +82,7 @@ public class PhidgetMotorControl : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 11 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_MOTORCONTROL + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -105,7 +105,7 @@ public class PhidgetMotorControl : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 11 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_MOTORCONTROL + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -138,8 +138,7 @@ public class PhidgetMotorControl : Phidget
 	/// <returns>The input state</returns>
 	public bool GetInputState(int Index)
 	{
-		bool ret = inputStates[Index];
-		return ret;
+		return inputStates[Index];
 	}
 
 	/// <summary>
@@ -170,7 +169,7 @@ public class PhidgetMotorControl : Phidget
 	/// <param name="newVal">The int new value</param>
 	public void SetAcceleration(int Index, int newVal)
 	{
-		base.sw.WriteLine(3 + "," + Index + ",1," + newVal);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + Index + ",1," + newVal);
 		motorAcceleration[Index] = newVal;
 	}
 
@@ -182,7 +181,7 @@ public class PhidgetMotorControl : Phidget
 	/// <param name="newVal">The int new value</param>
 	public void SetMotorSpeed(int Index, int newVal)
 	{
-		base.sw.WriteLine(3 + "," + Index + ",0," + newVal);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + Index + ",0," + newVal);
 	}
 
 	protected override void init(string[] dataArray)

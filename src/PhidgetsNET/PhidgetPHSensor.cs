@@ -65,7 +65,7 @@ public class PhidgetPHSensor : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 19 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_PHSENSOR + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -88,7 +88,7 @@ public class PhidgetPHSensor : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 19 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_PHSENSOR + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;

@@ -60,7 +60,7 @@ public class PhidgetRFID : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 7 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_RFID + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -83,7 +83,7 @@ public class PhidgetRFID : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 7 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_RFID + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -108,8 +108,7 @@ public class PhidgetRFID : Phidget
 	/// <returns>The value.</returns>
 	public bool GetOutputState(int Index)
 	{
-		bool ret = outputStates[Index];
-		return ret;
+		return outputStates[Index];
 	}
 
 	/// <summary>
@@ -123,7 +122,7 @@ public class PhidgetRFID : Phidget
 		if(newVal)
 			val = 1;
 
-		base.sw.WriteLine(3 + "," + Index + "," + val);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + Index + "," + val);
 		outputStates[Index] = newVal;
 	}
 

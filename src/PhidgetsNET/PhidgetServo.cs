@@ -41,7 +41,7 @@ public class PhidgetServo : Phidget
 		this.password = pass;
 		if(this.OpenRemote(serverSerial, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 4 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_SERVO + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -64,7 +64,7 @@ public class PhidgetServo : Phidget
 		this.password = pass;
 		if(this.OpenRemoteIP(ip, port) == 0)
 		{
-			base.sw.WriteLine(1 + "," + 4 + "," + serialNumber);
+			base.sw.WriteLine(Constants.PNET_OPENPACKET + "," + Constants.PHIDDEF_SERVO + "," + serialNumber);
 			Thread t = new Thread(new ThreadStart(run));
 			t.Start();
 			return 0;
@@ -90,7 +90,7 @@ public class PhidgetServo : Phidget
 	/// <param name="Position">The double new value</param>
 	public void SetMotorPosition(int Index, double Position)
 	{
-		base.sw.WriteLine(3 + "," + Index + "," + Position);
+		base.sw.WriteLine(Constants.PNET_DATAOUT + "," + Index + "," + Position);
 		servoPosition[Index] = Position;
 	}
 
