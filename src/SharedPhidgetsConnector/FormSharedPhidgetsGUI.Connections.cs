@@ -83,27 +83,27 @@ namespace SharedPhidgetsConnector
                 
 
 				char[] seperator = {'/'};
-				Array params1 = e.Path.Split(seperator);
-				if (params1.Length < 6) return;
-				string phidgetClass = params1.GetValue(2).ToString();
-				string phidgetSerialNumber = params1.GetValue(3).ToString();
-				string phidgetCommand = params1.GetValue(4).ToString();
-				string phidgetParam1 = params1.GetValue(5).ToString();
+				Array pathParts = e.Path.Split(seperator);
+				if (pathParts.Length < 6) return;
+				string phidgetClass = pathParts.GetValue(2).ToString();
+				string phidgetSerialNumber = pathParts.GetValue(3).ToString();
+				string phidgetCommand = pathParts.GetValue(4).ToString();
+				string phidgetParameter = pathParts.GetValue(5).ToString();
 
 				if (phidgetClass == Constants.PHIDGET_SERVO)
 				{
 					//servo
 					if (phidgetCommand == "setservoposition")
 					{
-						float temp = (float) e.Value;						
-						if (temp >= 0 && temp <= 180) 
+						float position = (float) e.Value;						
+						if (position >= 0 && position <= 180) 
 							lock (cacheServoControl) 
 						{
-							int cpos = int.Parse(phidgetParam1);
-							if (cacheServoControl.ContainsKey(phidgetSerialNumber+cpos)) 
-								cacheServoControl[phidgetSerialNumber+cpos] = new ServoControlCommand(phidgetSerialNumber, cpos, temp); 
+							int servoIndex = int.Parse(phidgetParameter);
+							if (cacheServoControl.ContainsKey(phidgetSerialNumber+servoIndex)) 
+								cacheServoControl[phidgetSerialNumber+servoIndex] = new ServoControlCommand(phidgetSerialNumber, servoIndex, position); 
 							else
-								cacheServoControl.Add(phidgetSerialNumber+cpos, new ServoControlCommand(phidgetSerialNumber, cpos, temp)); 
+								cacheServoControl.Add(phidgetSerialNumber+servoIndex, new ServoControlCommand(phidgetSerialNumber, servoIndex, position)); 
 						}
 					}
 				}
@@ -111,15 +111,15 @@ namespace SharedPhidgetsConnector
 				{
 					if (localPhidgetDeviceHashtable.ContainsKey(phidgetClass+phidgetSerialNumber))
 					{
-						RFID currentInterfaceKit = (RFID) this.localPhidgetDeviceHashtable[phidgetClass+phidgetSerialNumber];
-						if (!currentInterfaceKit.Attached) return;
+						RFID currentRFID = (RFID) this.localPhidgetDeviceHashtable[phidgetClass+phidgetSerialNumber];
+						if (!currentRFID.Attached) return;
 						//outputs
 						if (phidgetCommand == "output")
 						{
-							int outputId = int.Parse(phidgetParam1);
-							if (outputId < currentInterfaceKit.Outputs.Count && currentInterfaceKit.Outputs[outputId].State != (bool) e.Value)
+							int outputId = int.Parse(phidgetParameter);
+							if (outputId < currentRFID.Outputs.Count && currentRFID.Outputs[outputId].State != (bool) e.Value)
 							{
-								currentInterfaceKit.Outputs[outputId].State = (bool) e.Value;
+								currentRFID.Outputs[outputId].State = (bool) e.Value;
 								this.counterActuatorControlCalls++;
 							}
 						}
@@ -134,7 +134,7 @@ namespace SharedPhidgetsConnector
 						//outputs
 						if (phidgetCommand == "output")
 						{
-							int outputId = int.Parse(phidgetParam1);
+							int outputId = int.Parse(phidgetParameter);
 							if (outputId < currentInterfaceKit.Outputs.Count && currentInterfaceKit.Outputs[outputId].State != (bool) e.Value)
 							{
 								message("Set output " + outputId + " to " + (bool) e.Value);
@@ -149,27 +149,27 @@ namespace SharedPhidgetsConnector
 				{
 					if (localPhidgetDeviceHashtable.ContainsKey(phidgetClass+phidgetSerialNumber))
 					{
-						TextLCD currentInterfaceKit = (TextLCD) this.localPhidgetDeviceHashtable[phidgetClass+phidgetSerialNumber];
-						if (!currentInterfaceKit.Attached) return;
+						TextLCD currentTextLCD = (TextLCD) this.localPhidgetDeviceHashtable[phidgetClass+phidgetSerialNumber];
+						if (!currentTextLCD.Attached) return;
 						if (phidgetCommand == "display")
 						{
-							if (phidgetParam1 == "set")
+							if (phidgetParameter == "set")
 							{
-								currentInterfaceKit.Display = (string) e.Value;
+								currentTextLCD.Display = (string) e.Value;
 								this.sharedDictionary[SHAREDDICTIONARY_BASEKEY + phidgetClass + "/" + phidgetSerialNumber + "/" + "display.transient"] = this.sharedDictionary.Id;
-								this.sharedDictionary[SHAREDDICTIONARY_BASEKEY + phidgetClass + "/" + phidgetSerialNumber + "/" + "display"] = currentInterfaceKit.Display;
+								this.sharedDictionary[SHAREDDICTIONARY_BASEKEY + phidgetClass + "/" + phidgetSerialNumber + "/" + "display"] = currentTextLCD.Display;
 								this.counterActuatorControlCalls++;
 							}
 						}
 						else if (phidgetCommand == "backlight")
 						{
-							currentInterfaceKit.Backlight = (bool) e.Value;
+							currentTextLCD.Backlight = (bool) e.Value;
 							this.counterActuatorControlCalls++;
 						}
 						//cursorblink
 						else if (phidgetCommand == "cursorblink")
 						{
-							currentInterfaceKit.CursorBlink = (bool) e.Value;
+							currentTextLCD.CursorBlink = (bool) e.Value;
 							this.counterActuatorControlCalls++;
 						}
 					}
@@ -312,8 +312,8 @@ namespace SharedPhidgetsConnector
 			if (this.listBoxServers.Items.Count > 0) 
 				this.listBoxServers.Items.Clear();
             if (WSConnectionHashtable.Count > 0)
-                foreach (string s1 in this.WSConnectionHashtable.Keys)
-                    this.listBoxServers.Items.Add(s1);
+                foreach (string id in this.WSConnectionHashtable.Keys)
+                    this.listBoxServers.Items.Add(id);
 			if (this.listBoxServers.Items.Count > 0) 
 				this.listBoxServers.SelectedIndex = oldSelectedIndex; 
 		}

@@ -21,7 +21,6 @@ namespace SharedPhidgetsConnector
         static System.Drawing.Color  COLOR_GREY					= System.Drawing.Color.FromArgb(150, 150, 150);
         static string SHAREDDICTIONARY_BASEKEY					= "/sharedphidgets/";
 
-		#region Local Phidgets (POST)
 		#region private void removePhidgetFromHashtable(int serial)
 		private void removePhidgetFromHashtable(int serial)
 		{
@@ -30,12 +29,10 @@ namespace SharedPhidgetsConnector
 				message("remove phidget from hashtable: " + serial);
 				PhidgetsNET.Phidget p = (PhidgetsNET.Phidget)phidgetDeviceHashtable["" + serial];
 				if (p.IsAttached()) p.Close();
-				string type = p.GetDeviceType();
 				phidgetDeviceHashtable.Remove("" + serial);
 			}
 		}
 		#endregion
-		#endregion private void removePhidgetFromHashtable(int serial)
 
 		#region private void buttonPreset_Click(object sender, System.EventArgs e)
 		private void buttonPreset_Click(object sender, System.EventArgs e)
@@ -473,7 +470,6 @@ namespace SharedPhidgetsConnector
 		}
 		#endregion
 		
-		#region Local Phidgets (POST)
 		#region private void checkBoxAddMetadata_CheckedChanged_1(object sender, System.EventArgs e)
 		private void checkBoxAddMetadata_CheckedChanged_1(object sender, System.EventArgs e)
 		{
@@ -964,7 +960,6 @@ namespace SharedPhidgetsConnector
 		
 		}
 		#endregion
-		#endregion //Local Phidgets (POST)
 
 		private delegate void OpenedExecuteDelegate();
 		private delegate void ClosedExecuteDelegate();

@@ -253,7 +253,7 @@ namespace SharedPhidgetsConnector
 			base.Dispose( disposing );
 		}
 
-		#region Windows Form Designer generated code
+		#region initialization, metadata and worker threads
 		
 		private void InitializeClass() 
 		{
