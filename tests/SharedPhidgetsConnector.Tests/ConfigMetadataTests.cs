@@ -10,7 +10,7 @@ using Xunit;
 namespace SharedPhidgetsConnector.Tests
 {
 	/// <summary>
-	/// Jobs 6 to 9: the configuration file, the devices' metadata, the XML editor windows and the dictionary's
+	/// The configuration file, the devices' metadata, the XML editor windows and the dictionary's
 	/// serialization. Dialogs are driven from another thread while the form's button waits for them, as a user would.
 	/// Serial numbers 4000-4999.
 	/// </summary>
@@ -118,7 +118,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 6
+		#region the configuration file
 		[Fact]
 		public void SaveLoadAndExitKeepOptionsMetadataDefaultsAndWebServices()
 		{
@@ -158,7 +158,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 7
+		#region metadata
 		[Fact]
 		public void TheDialogAddsEditsOverridesAndDeletesPublishedSavedEntries()
 		{
@@ -237,7 +237,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 8
+		#region the XML editors
 		[Fact]
 		public void TheXmlEditorsShowTheFilesAndSaveAnEdit()
 		{
@@ -265,7 +265,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 9
+		#region serialization
 		[Fact]
 		public void SerializeWritesTheDictionarysEntries()
 		{

@@ -8,7 +8,7 @@ using Xunit;
 namespace SharedPhidgetsConnector.Tests
 {
 	/// <summary>
-	/// Jobs 3 and 4: local Phidgets published in the shared dictionary, and actuator commands taken from it. Another
+	/// Local Phidgets published in the shared dictionary, and actuator commands taken from it. Another
 	/// client of the dictionary server (the peer) watches the entries; commands are set on the server as another
 	/// client's would be. Serial numbers 2000-2999.
 	/// </summary>
@@ -49,7 +49,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 3
+		#region publishing
 		[Fact]
 		public void AttachedPhidgetsArePublishedAndFollowTheirChanges()
 		{
@@ -101,7 +101,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 4
+		#region commands
 		[Fact]
 		public void ActuatorCommandsFromTheDictionaryDriveTheLocalBoards()
 		{

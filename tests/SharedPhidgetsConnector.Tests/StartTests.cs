@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SharedPhidgetsConnector.Tests
 {
-	/// <summary>Job 1: the start of the program.</summary>
+	/// <summary>The start of the program.</summary>
 	public class StartTests
 	{
 		#region helpers

@@ -9,7 +9,7 @@ using Service = PhidgetWebService.Server;
 namespace SharedPhidgetsConnector.Tests
 {
 	/// <summary>
-	/// Job 5: Phidget web services entered on the Web Services tab and connected to in-process stand-in services on free
+	/// Phidget web services entered on the Web Services tab and connected to in-process stand-in services on free
 	/// loopback ports; their devices go to the remote tab and to the shared dictionary, watched by a second client.
 	/// </summary>
 	public class WebServicesTests
@@ -73,7 +73,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 5
+		#region connections
 		[Fact]
 		public void EntriesConnectAndTheirDevicesFollowTheServices()
 		{

@@ -12,7 +12,7 @@ using Service = PhidgetWebService.Server;
 namespace SharedPhidgetsConnector.Tests
 {
 	/// <summary>
-	/// Job 2, the shared dictionary connection, and job 10, the window: hiding, the tray, Exit, the options that act on
+	/// The shared dictionary connection and the window: hiding, the tray, Exit, the options that act on
 	/// the window and the counters. Serial numbers 1000-1999.
 	/// </summary>
 	public class WindowTests
@@ -81,7 +81,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 2
+		#region the connection
 		[Fact]
 		public void ConnectAndDisconnectToggleTheStatus()
 		{
@@ -122,7 +122,7 @@ namespace SharedPhidgetsConnector.Tests
 		}
 		#endregion
 
-		#region job 10
+		#region the window
 		[Fact]
 		public void ClosingHidesTheWindowAndTheTrayShowsAndHidesIt()
 		{
