@@ -650,8 +650,7 @@ namespace SharedPhidgetsConnector
 		{
 			while (true)
 			{
-				Hashtable cache=cachePhidgetDevices;
-				lock(cache)
+				lock(cachePhidgetDevices)
 				{
 					if (cachePhidgetDevices.Count>0)
 					{
@@ -661,7 +660,7 @@ namespace SharedPhidgetsConnector
 
 							PhidgetsNET.Phidget phidget=(PhidgetsNET.Phidget)cachePhidgetDevices[i];
 							if (phidget.GetSerialNumber()!=0 && phidget.GetSerialNumber()!=-1)
-								updatePhidgetStatus(phidget.GetDeviceType().ToString(),phidget.GetSerialNumber(),phidget.IsAttached(),phidget.GetServerAddress(),phidget.GetServerPort(),phidget.GetDeviceVersion());
+								updatePhidgetStatus(phidget.GetDeviceType(),phidget.GetSerialNumber(),phidget.IsAttached(),phidget.GetServerAddress(),phidget.GetServerPort(),phidget.GetDeviceVersion());
 						}
 						message("Thread removing everything");
 						cachePhidgetDevices.Clear();
@@ -677,8 +676,7 @@ namespace SharedPhidgetsConnector
 		{
 			while (true)
 			{
-				Hashtable cache=cacheServoControl;
-				lock(cache)
+				lock(cacheServoControl)
 				{
 				
 					if (cacheServoControl.Count>0)
