@@ -20,13 +20,12 @@ namespace SharedPhidgetsConnector.Tests
 		static readonly Color Green = Color.FromArgb(153, 211, 105), Red = Color.FromArgb(230, 149, 111);
 
 		#region helpers
-		/// <summary>Waits for the status bar to show the state, then checks the status labels and their colour.</summary>
+		/// <summary>Waits for the status bar and the status labels to show the state, then checks their colour.</summary>
 		private static void Status(Harness h, string text, Color colour)
 		{
-			Assert.True(Harness.WaitFor(delegate { return ((StatusBarPanel) h.Get("statusBarPanelConnection")).Text == text; }), "status bar: " + text);
 			Label status = (Label) h.Get("labelSDStatus"), top = (Label) h.Get("labelServerColourIndicator");
-			Assert.Equal(text, status.Text);
-			Assert.StartsWith(text, top.Text);
+			// the status bar reads the dictionary's state each second; the labels follow its Opened or Closed event
+			Assert.True(Harness.WaitFor(delegate { return ((StatusBarPanel) h.Get("statusBarPanelConnection")).Text == text && status.Text == text && top.Text.StartsWith(text); }), "status: " + text);
 			Assert.Equal(colour, status.BackColor);
 			Assert.Equal(colour, top.BackColor);
 		}
