@@ -26,6 +26,8 @@ namespace SharedPhidgetsConnector.Tests
 			Label status = (Label) h.Get("labelSDStatus"), top = (Label) h.Get("labelServerColourIndicator");
 			// the status bar reads the dictionary's state each second; the labels follow its Opened or Closed event
 			Assert.True(Harness.WaitFor(delegate { return ((StatusBarPanel) h.Get("statusBarPanelConnection")).Text == text && status.Text == text && top.Text.StartsWith(text); }), "status: " + text);
+			Assert.Equal(text, status.Text);
+			Assert.StartsWith(text, top.Text);
 			Assert.Equal(colour, status.BackColor);
 			Assert.Equal(colour, top.BackColor);
 		}
